@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A View with no behaviour of its own.
+/// </summary>
+public class EmptyView : View {
+
+}

@@ -1,0 +1,7 @@
+public class ErrorMessage
+{
+    /// <summary>
+    /// msg starts null until it is assigned, so readers must allow for that.
+    /// </summary>
+    public string msg;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using System.Collections;
+
+public partial class LoadMainMenu : MonoBehaviour
+{
+    public void LoadMenuScene(int _insceneIndex)
+    {
+        StartCoroutine(LoadMenuSceneRoutine(_insceneIndex));
+    }
+
+    IEnumerator ShowBackgroundAfterDelay()
+    {
+        yield return new WaitForSeconds(800f);
+        SingletonMono<GlobalGUI>.I.loadMainMenu.ShowBackground(SceneIndex.MainScene);
+    }
+}
