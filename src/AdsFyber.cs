@@ -88,6 +88,7 @@ public class AdsFyber : Singleton<AdsFyber>
             // The loops run on the AdsManager object, so they stop with it, not with this object.
             SingletonMono<AdsManager>.I.StartCoroutine(this.RewardVideoLoop());
             SingletonMono<AdsManager>.I.StartCoroutine(this.InterstitialLoop());
+            SingletonMono<AdsManager>.I.StartCoroutine(this.OfferWallLoop());
         }
     }
 

@@ -1,4 +1,3 @@
-using AudioManager;
 using DG.Tweening;
 using UnityEngine;
 

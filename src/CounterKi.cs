@@ -11,7 +11,7 @@ public class CounterKi : BaseSkill {
 	{
 		base.StartSkill(owner_);
 		
-		hitData = AAAAAAAAAAAAAAAAAAAAAAn.GetHitData(HitDataIndexName.COUNTER_ATK); 
+		hitData = owner.GetHitData(HitDataIndexName.COUNTER_ATK); 
 	}
 
 	private void CheckHit(Vector2 moveDelta)
@@ -27,7 +27,7 @@ public class CounterKi : BaseSkill {
 			if(hit.collider.CompareTag("KI_BLAST"))
 			{
 				hit.collider.GetComponent<BaseSkill>().GetDestroy();
-				AAAAAAAAAAAAAAAAAAAAAAn.effectSpam.DespawnPrefab(cachedTransform);
+				owner.effectSpam.DespawnPrefab(cachedTransform);
 				return;
 			}
 			HitboxArea br = hit.collider.GetComponent<HitboxArea>();
@@ -36,7 +36,7 @@ public class CounterKi : BaseSkill {
 				br.parent.OnGetHit(hitData, cachedTransform.position);
 			}
 			
-			AAAAAAAAAAAAAAAAAAAAAAn.effectSpam.DespawnPrefab(cachedTransform);
+			owner.effectSpam.DespawnPrefab(cachedTransform);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class CounterKi : BaseSkill {
 
 	public override void GetDestroy ()
 	{
-		AAAAAAAAAAAAAAAAAAAAAAn.effectSpam.DespawnPrefab(transform);
+		owner.effectSpam.DespawnPrefab(transform);
 	}
 
 	private void OnSpawned(PathologicalGames.SpawnPool pool)
@@ -76,7 +76,7 @@ public class CounterKi : BaseSkill {
 		// out.
 		if(isHit == true)
 		{
-			Transform tr = AAAAAAAAAAAAAAAAAAAAAAn.effectSpam.SpawnPrefab(hitData.hitFx);
+			Transform tr = owner.effectSpam.SpawnPrefab(hitData.hitFx);
 			tr.position = cachedTransform.position;
 		}
 	}

@@ -102,9 +102,28 @@ public class FingerBeam : BaseSkill {
 		midMaterial.mainTextureScale = new Vector2(midPointTemp.x,1f);
 	}
 	
+	/// <summary>
+	/// Hits each fighter the beam reaches once per beam, with the ki shot's hit that CounterKi deals
+	/// too; hitList keeps the ones already hit.
+	/// </summary>
 	private void CheckHit()
 	{
-
+		Vector3 beamDirTemp = startPoint.right * dirX;
+		Vector3 midpoint = startPoint.position + beamDirTemp * (beamLength / 2f);
+		RaycastHit2D[] hits = Physics2D.BoxCastAll(midpoint, new Vector2(beamLength, height), startPoint.eulerAngles.z, Vector2.zero, 0, (int)targetMask);
+		for (int i = 0; i < hits.Length; i++)
+		{
+			HitboxArea target = hits[i].collider.GetComponent<HitboxArea>();
+			if (target == null || hitList.Contains(target.parent.GetInstanceID()))
+			{
+				continue;
+			}
+			hitList.Add(target.parent.GetInstanceID());
+			HitData hitData = owner.GetHitData(HitDataIndexName.COUNTER_ATK);
+			target.parent.OnGetHit(hitData, hits[i].point);
+			Transform fx = owner.effectSpam.SpawnPrefab(hitData.hitFx);
+			fx.position = hits[i].point;
+		}
 	}
 
 	private void OnDrawGizmos ()

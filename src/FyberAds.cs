@@ -7,7 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
 using System;
 using System.Text;
-using OPS.Rsa;
 #endif
 public partial class FyberAds
 {
@@ -201,6 +200,21 @@ public partial class FyberAds
         RequestOfferWall();
         RequestInterstitial();
         RequestRewardedVideo();
+    }
+
+    private void RequestOfferWall()
+    {
+        OfferWallRequester.Create().CloseOnRedirect(true).Request();
+    }
+
+    private void RequestInterstitial()
+    {
+        InterstitialRequester.Create().Request();
+    }
+
+    private void RequestRewardedVideo()
+    {
+        RewardedVideoRequester.Create().Request();
     }
 
     public void OnCurrencyResponse(VirtualCurrencyResponse response)

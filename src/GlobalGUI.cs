@@ -1,4 +1,3 @@
-using QuaveRa;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +12,7 @@ public class GlobalGUI : SingletonMono<GlobalGUI> {
     public GameObject cheatMask;
     public Material GrayscaleMaterial;
 }
-public class LoadBattle:MonoBehaviour {
+public partial class LoadBattle:MonoBehaviour {
     public CanvasGroup canv;
     public Text progressTx;
     public Image LoadingImage;
@@ -61,7 +60,7 @@ public class LoadBattle:MonoBehaviour {
           });
     }
 }
-public class LoadMainMenu:MonoBehaviour {
+public partial class LoadMainMenu:MonoBehaviour {
     public CanvasGroup canv;
     public Text progressTx;
     public Image LoadingImage;
@@ -100,7 +99,7 @@ public class LoadMainMenu:MonoBehaviour {
         yield return null;
     }
 }
-public class LoadUIView:MonoBehaviour {
+public partial class LoadUIView:OldBehaviour {
     public CanvasGroup canv;
 
     public void StartoadView(Action _callback =null)

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System;
 
-public class LoadBattle : MonoBehaviour
+public partial class LoadBattle : MonoBehaviour
 {
     public void LoadBattleScene(System.Action _callback)
     {

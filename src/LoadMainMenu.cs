@@ -7,7 +7,7 @@ public partial class LoadMainMenu : MonoBehaviour
 {
     public void LoadMenuScene(int _insceneIndex)
     {
-        StartCoroutine(LoadMenuSceneRoutine(_insceneIndex));
+        StartCoroutine(IeEnterMenu(_insceneIndex));
     }
 
     IEnumerator ShowBackgroundAfterDelay()

@@ -3,8 +3,13 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
 
-public class LoadUIView : OldBehaviour
+public partial class LoadUIView : OldBehaviour
 {
+    public static LoadUIView Instance
+    {
+        get { return SingletonMono<GlobalGUI>.I.loadUIView; }
+    }
+
     public Action _callback;
 
     public void showui()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using ElbeTo;
 using UnityEngine;
 using UnityEngine.UI;
 

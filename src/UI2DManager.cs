@@ -1,4 +1,3 @@
-using QuaveRa;
 using UnityEngine;
 
 

@@ -1,0 +1,6 @@
+public enum CasinoRewardType
+{
+    ZENIE,
+    DIAMOND,
+    FIGHTER
+}

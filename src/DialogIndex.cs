@@ -1,0 +1,14 @@
+public enum DialogIndex
+{
+    None,
+    MessageDialog,
+    ExitGameDialog,
+    DailyLoginDialog,
+    BuyZeniDialog,
+    MessageWithOptionDialog,
+    BuyDiamondDialog,
+    BuyStarterPackDialog,
+    YesNoDialog,
+    BoosterDialog,
+    AchievementDialog
+}

@@ -1,0 +1,7 @@
+public enum GameDifficult
+{
+    EASY,
+    MEDIUM,
+    HARD,
+    Normal
+}

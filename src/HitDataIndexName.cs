@@ -1,0 +1,9 @@
+public enum HitDataIndexName
+{
+    COUNTER,
+    COUNTER_ATK,
+    SUPER_ATK_PUSH,
+    ULTIMATE_MOVE_0,
+    ULTIMATE_MOVE_1,
+    ULTIMATE_MOVE_LOSE
+}

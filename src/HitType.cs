@@ -1,0 +1,6 @@
+public enum HitType
+{
+    Normal,
+    Hard,
+    Broken
+}

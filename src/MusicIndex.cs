@@ -1,0 +1,8 @@
+public enum MusicIndex
+{
+    MAIN,
+    ARCADE,
+    PREPARE,
+    VERUS,
+    BATTLE
+}

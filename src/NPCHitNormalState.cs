@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Reeling from a normal hit: knocked back away from the opponent by hitData, then back to idle
+/// once its stun time is over. ReloadState restarts it for the next hit. The AI's task is dropped,
+/// so no delayed action pulls the fighter out of the stun.
+/// </summary>
+public class NPCHitNormalState : BasicState
+{
+    private NpcControl _parent;
+    protected string animName = "Hit_Normal";
+    public HitData hitData;
+    private float _runStateTime;
+    private Vector2 _pushVelocity;
+
+    public NPCHitNormalState(NpcControl fighter) : base()
+    {
+        _stateID = StateID.HitNormalStateID;
+        _parent = fighter;
+    }
+
+    public override void EnterState()
+    {
+        _parent.aiControl.ForceStopTask();
+        _runStateTime = 0f;
+        _pushVelocity = -_parent.GetOpDirection() * hitData.pushSpd;
+        _parent.animator.Play(animName);
+    }
+
+    public override void ReloadState(ReloadStateParam reloadData = null)
+    {
+        EnterState();
+    }
+
+    public override void ExcuseState()
+    {
+        _parent.moveHandler.move(_pushVelocity * Time.deltaTime);
+        // The knock-back fades over the stun time.
+        _pushVelocity = Vector2.Lerp(_pushVelocity, Vector2.zero, Time.deltaTime * 10f);
+        _runStateTime += Time.deltaTime;
+    }
+
+    public override void CheckNextState()
+    {
+        if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+public enum SoundIndex
+{
+    HIT_3,
+    JUMP,
+    TELEPORT,
+    COUNTER,
+    COUNTER_ATK,
+    KI_CHARGE_START,
+    KI_CHARGE_LOOP,
+    NORMAL_SKILL,
+    FINAL_SKILL_CHARGE,
+    FINAL_SKILL_LAUNCH
+}

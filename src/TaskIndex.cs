@@ -1,0 +1,11 @@
+public enum TaskIndex
+{
+    None,
+    WantToAtk,
+    WantToStrongAtk,
+    WantToCounter,
+    WantToChargeEnergy,
+    WantToTransform,
+    WantToNormalMove,
+    WantToUltimateMove
+}
