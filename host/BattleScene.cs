@@ -170,8 +170,8 @@ public static class BattleScene
         GameObject go = Engine.NewPrefab(name);
         go.tag = "MAP";
         MapInfo map = go.AddComponent<MapInfo>();
-        map.left = -600;
-        map.right = 600;
+        map.left = -1500;
+        map.right = 1500;
         map.ground = 0;
         map.sky = 500;
         map.p1SpawmPoint = Placeholders.Child<Transform>(go, "P1");

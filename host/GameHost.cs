@@ -49,7 +49,7 @@ public class GameHost
         switch (words[0].ToLowerInvariant())
         {
             case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); return null;
-            case "tap": return Tap(words[1], words.Length > 2 ? words[2] : null);
+            case "tap": return Tap(words[1], words.Skip(2).ToArray());
             case "click": return Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0);
             case "press": return Key(arg, true, true);
             case "hold": return Key(arg, true, false);
@@ -78,7 +78,7 @@ public class GameHost
     /// Calls the public method that a button would call, on the top dialog, else the current view,
     /// else the battle GUI.
     /// </summary>
-    string Tap(string method, string arg)
+    string Tap(string method, string[] args)
     {
         var targets = new List<Component>();
         targets.Add(DialogManager.CurrentDialog());
@@ -88,10 +88,9 @@ public class GameHost
                      .SelectMany(t => new[] { t }.Concat(t.GetComponentsInChildren<MonoBehaviour>())))
         {
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null) continue;
-            object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-            m.Invoke(target, args);
+            m.Invoke(target, args.Select((a, i) => Convert(a, m.GetParameters()[i].ParameterType)).ToArray());
             Engine.Step(FrameTime);
             return null;
         }

@@ -56,6 +56,7 @@ public class BuyStarterPackDialog : BaseDialog
         if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 359996400)
         {
             DialogManager.Hide();
+            LBL_LIMIT.gameObject.SetActive(false);
         }
         else
         {
@@ -63,7 +64,6 @@ public class BuyStarterPackDialog : BaseDialog
             LBL_LIMIT.gameObject.SetActive(true);
             StartCoroutine(CountDown());
         }
-        LBL_LIMIT.gameObject.SetActive(false);
     }
 
     public void OnOK()

@@ -34,6 +34,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old game quits first, so its scripts get OnDisable/OnDestroy as on an app quit.
+            foreach (GameObject g in new List<GameObject>(gameObjects))
+            {
+                if (!g.destroyed && !g.IsAsset && g.transform.parentT == null) DestroyNow(g);
+            }
             foreach (GameObject g in gameObjects)
             {
                 g.destroyed = true;
