@@ -105,6 +105,10 @@ public static class BootScene
                 shop.shopItem = UIPrefab("ShopItem", typeof(ShopItem), new (string, int)[0]);
                 shop.shopItem.GetComponent<ShopItem>().OBJ_GOTOSTORE.AddComponent<Button>();
                 break;
+            case MenuView menu:
+                menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_X2.onClick.AddListener(menu.OBJ_DAILY_TASK_PANEL.DoubleReward);
+                menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_REFRESH.onClick.AddListener(menu.OBJ_DAILY_TASK_PANEL.RefreshTask);
+                break;
             case TutorialView tutorial:
                 for (int i = 0; i < tutorial.tutorialStep.Length; i++)
                     Placeholders.Child<Text>(tutorial.tutorialStep[i], "page").text = "Tutorial page " + (i + 1);

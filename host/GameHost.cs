@@ -81,7 +81,8 @@ public class GameHost
     string Tap(string method, string[] args)
     {
         var targets = new List<Component>();
-        targets.Add(DialogManager.CurrentDialog());
+        BaseDialog dialog = DialogManager.CurrentDialog();
+        if (dialog != null && dialog.gameObject.activeInHierarchy) targets.Add(dialog);
         targets.AddRange(Views());
         targets.Add(UnityEngine.Object.FindObjectOfType<InGameGUI>());
         foreach (Component target in targets.Where(t => t != null)

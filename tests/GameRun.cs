@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +17,7 @@ public class GameRun
     public GameRun(string saveDir = null)
     {
         SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        FreshLaunch();
         Host = new GameHost(SaveDir);
         Host.Wait(2f);
     }
@@ -31,6 +33,21 @@ public class GameRun
             Host.Wait(1f);
         }
         return Host.Screen();
+    }
+
+    /// <summary>
+    /// Each run stands for a new launch of the app, which starts with the game's statics fresh;
+    /// one test process holds many launches.
+    /// </summary>
+    static void FreshLaunch()
+    {
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        typeof(CasinoView).GetField("casinoRewards", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        var fresh = new AdsFyber();
+        foreach (FieldInfo field in typeof(AdsFyber).GetFields(all))
+        {
+            field.SetValue(AdsFyber.Instance, field.GetValue(fresh));
+        }
     }
 
     public DataManager Data { get { return UnityEngine.Object.FindObjectOfType<DataManager>(); } }
