@@ -80,6 +80,8 @@ public class BaseCharacter : MonoBehaviour
         }
     }
 
+    public bool isFullHP { get { return _HP >= MaxHP; } }
+
     ObscuredFloat _ki = 0;
     public ObscuredFloat KI
     {

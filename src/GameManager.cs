@@ -62,11 +62,15 @@ public class GameManager : SingletonMono<GameManager>
     /// player win
     /// </summary>
     public void PlayerWin(){
+        isWin = true;
+        isPrefectWin = FindObjectOfType<PlayerControl>().isFullHP;
     }
     /// <summary>
     /// player lose
     /// </summary>
     public void PlayerLose(){
+        isWin = false;
+        isPrefectWin = false;
     }
     /// <summary>
     /// Nexts the enemy.
