@@ -109,6 +109,12 @@ public static class BootScene
                 menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_X2.onClick.AddListener(menu.OBJ_DAILY_TASK_PANEL.DoubleReward);
                 menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_REFRESH.onClick.AddListener(menu.OBJ_DAILY_TASK_PANEL.RefreshTask);
                 break;
+            case RewardView reward:
+                reward.BTN_CLAIM.AddComponent<Button>().onClick.AddListener(reward.OnClaim);
+                reward.BTN_MAIN_MENU.AddComponent<Button>().onClick.AddListener(reward.OnMainMenu);
+                reward.BTN_REBORN.AddComponent<Button>().onClick.AddListener(reward.OnReborn);
+                reward.BTN_REBORN_DIAMOND.AddComponent<Button>().onClick.AddListener(reward.OnRebornDiamond);
+                break;
             case TutorialView tutorial:
                 for (int i = 0; i < tutorial.tutorialStep.Length; i++)
                     Placeholders.Child<Text>(tutorial.tutorialStep[i], "page").text = "Tutorial page " + (i + 1);

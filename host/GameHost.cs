@@ -137,9 +137,11 @@ public class GameHost
             sb.AppendLine(string.Format("zeni {0}  diamond {1}", data.zeni, data.diamond));
         foreach (View view in Views())
             Labels(sb, "view " + view.viewID, view.gameObject);
+        BaseDialog top = DialogManager.CurrentDialog();
         foreach (BaseDialog dialog in Engine.SceneObjects().Where(go => go.activeInHierarchy)
-                     .Select(go => go.GetComponent<BaseDialog>()).Where(d => d != null))
-            Labels(sb, "dialog " + dialog.dialogID, dialog.gameObject);
+                     .Select(go => go.GetComponent<BaseDialog>()).Where(d => d != null)
+                     .OrderBy(d => d == top))
+            Labels(sb, "dialog " + dialog.dialogID + (dialog == top ? ", on top" : ""), dialog.gameObject);
         InGameGUI gui = UnityEngine.Object.FindObjectOfType<InGameGUI>();
         if (gui != null) Labels(sb, "battle", gui.gameObject);
         foreach (BaseCharacter fighter in Engine.SceneObjects().Where(go => go.activeInHierarchy)

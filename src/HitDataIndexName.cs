@@ -5,5 +5,9 @@ public enum HitDataIndexName
     SUPER_ATK_PUSH,
     ULTIMATE_MOVE_0,
     ULTIMATE_MOVE_1,
-    ULTIMATE_MOVE_LOSE
+    ULTIMATE_MOVE_LOSE,
+    ATK_COMBO_0,
+    ATK_COMBO_1,
+    ATK_COMBO_2,
+    ATK_COMBO_3
 }

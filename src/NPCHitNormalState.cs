@@ -23,7 +23,8 @@ public class NPCHitNormalState : BasicState
     {
         _parent.aiControl.ForceStopTask();
         _runStateTime = 0f;
-        _pushVelocity = -_parent.GetOpDirection() * hitData.pushSpd;
+        // Knocked back level, away from the opponent, so the fighter keeps its height.
+        _pushVelocity = new Vector2(_parent._oppenent._trans.position.x > _parent._trans.position.x ? -hitData.pushSpd : hitData.pushSpd, 0f);
         _parent.animator.Play(animName);
     }
 

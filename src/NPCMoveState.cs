@@ -30,7 +30,7 @@ public class NPCMoveState : BasicState
         _parent.moveHandler.move(new Vector2(moveDirection.x * moveSpeed.x, moveDirection.y * moveSpeed.y) * Time.deltaTime);
         _parent.UpdateFacingEnemy();
         // Moving toward the facing side plays the forward animation.
-        if (moveDirection.x > 0 == _parent.isFacingRight)
+        if ((moveDirection.x > 0) == _parent.isFacingRight)
         {
             _parent.animator.Play("Move_Forward");
         }

@@ -21,7 +21,8 @@ public class PlayerHitNormalState : BasicState
     public override void EnterState()
     {
         _runStateTime = 0f;
-        _pushVelocity = -_parent.GetOpDirection() * hitData.pushSpd;
+        // Knocked back level, away from the opponent, so the fighter keeps its height.
+        _pushVelocity = new Vector2(_parent._oppenent._trans.position.x > _parent._trans.position.x ? -hitData.pushSpd : hitData.pushSpd, 0f);
         _parent.animator.Play(animName);
     }
 

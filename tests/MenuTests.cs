@@ -13,10 +13,10 @@ public class MenuTests
         var run = new GameRun();
         string screen = run.Do("tap OnDailyLoginReward");
         Assert.Contains("zeni 15", screen);
-        Assert.Contains("[dialog DailyLoginDialog]", screen);
+        Assert.Contains("[dialog DailyLoginDialog", screen);
         screen = run.Do("tap OnOK", "tap OnDailyLoginReward");
         Assert.Contains("zeni 15", screen);
-        Assert.DoesNotContain("[dialog DailyLoginDialog]", screen);
+        Assert.DoesNotContain("[dialog DailyLoginDialog", screen);
         Assert.Matches(@"LBL_DAILY_LOGIN_TIME: \d\d:\d\d:\d\d", screen);
     }
 
@@ -90,10 +90,10 @@ public class MenuTests
         var run = new GameRun();
         string screen = run.Do("tap OnShop", "tap OnIAP", "tap OnBuyZeni0");
         Assert.Contains("zeni 100  diamond 0", screen);
-        Assert.Contains("[dialog BuyZeniDialog]", screen);
+        Assert.Contains("[dialog BuyZeniDialog", screen);
         screen = run.Do("tap OnOK", "tap OnBuyZenie1");
         Assert.Contains("zeni 100  diamond 0", screen);
-        Assert.Contains("[dialog MessageDialog]", screen);
+        Assert.Contains("[dialog MessageDialog", screen);
         screen = run.Do("tap OnBack", "tap OnBuyIAPPack 0");
         Assert.Contains("zeni 100  diamond 0", screen);
         Assert.Empty(run.Data.saveData.iapPurchased);
@@ -107,7 +107,7 @@ public class MenuTests
         OpenIAB.PayNextPurchase();
         string screen = run.Do("tap OnBuyIAPPack 0");
         Assert.Contains("zeni 0  diamond 100", screen);
-        Assert.Contains("[dialog BuyDiamondDialog]", screen);
+        Assert.Contains("[dialog BuyDiamondDialog", screen);
         Assert.Equal(1, run.Data.saveData.iapPurchased[ShopManager.AGame_DiamondPack_1]);
         Assert.Contains(Engine.log, line => line.Contains("LogAppEvent BUY_IAP"));
         OpenIAB.PayNextPurchase();
@@ -121,10 +121,10 @@ public class MenuTests
     {
         var run = new GameRun();
         string screen = run.Do("tap OnStarterPack");
-        Assert.Contains("[dialog BuyStarterPackDialog]", screen);
+        Assert.Contains("[dialog BuyStarterPackDialog", screen);
         Assert.Matches(@"LBL_LIMIT: Limit times: \d+:\d\d:\d\d", screen);
         screen = run.Do("tap OnBuyIAPPack");
-        Assert.DoesNotContain("[dialog BuyStarterPackDialog]", screen);
+        Assert.DoesNotContain("[dialog BuyStarterPackDialog", screen);
         Assert.Contains(Engine.log, line => line.Contains("CLICK_IAP package=" + ShopManager.AGame_StarterPack_1));
         Assert.False(run.Data.IsUnlockCharacter("VEGETA_SSJ1"));
     }
@@ -134,15 +134,15 @@ public class MenuTests
     {
         var run = new GameRun();
         Assert.Contains("CurrentAdsWatched: 0/100", run.Do("tap OnAdsAchievement"));
-        Assert.DoesNotContain("[dialog AchievementDialog]", run.Do("tap OnBack"));
+        Assert.DoesNotContain("[dialog AchievementDialog", run.Do("tap OnBack"));
     }
 
     [Fact]
     public void BackKeyOpensExitDialogThatCancelsOrQuits()
     {
         var run = new GameRun();
-        Assert.Contains("[dialog ExitGameDialog]", run.Do("press Escape"));
-        Assert.DoesNotContain("[dialog ExitGameDialog]", run.Do("tap OnCancel"));
+        Assert.Contains("[dialog ExitGameDialog", run.Do("press Escape"));
+        Assert.DoesNotContain("[dialog ExitGameDialog", run.Do("tap OnCancel"));
         run.Do("press Escape", "tap OnOK");
         Assert.True(run.Host.Quit);
     }
