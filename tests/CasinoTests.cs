@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -57,5 +58,31 @@ public class CasinoTests
         screen = run.Do("tap OnBack", "tap GetCasinoReward FIGHTER 1");
         Assert.Contains("RewardTexts_2: 100", screen);
         Assert.Contains("RewardTexts_0: 5", screen);
+    }
+
+    [Fact]
+    public void PrizesFollowTheirWeights()
+    {
+        var run = new GameRun();
+        run.Do("tap OnCasino");
+        run.Data.saveData.diamond = 100000;
+        var prizes = new Dictionary<string, int>();
+        for (int spin = 0; spin < 150; spin++)
+        {
+            run.Host.Do("tap BuySpin");
+            run.Host.Wait(6.2f);
+            while (DialogManager.CurrentDialog() is MessageWithOptionDialog)
+            {
+                run.Host.Do("tap OnBack");
+            }
+            var prize = System.Text.RegularExpressions.Regex.Match(run.Host.Screen(), @"You get (\d+ \w+) from casino");
+            prizes[prize.Groups[1].Value] = prizes.GetValueOrDefault(prize.Groups[1].Value) + 1;
+            run.Host.Do("tap OnBack");
+        }
+        // Chances of 50000, 20000 and 15000 in 100000 for 10 zeni, 5 diamond and 20 zeni.
+        Assert.InRange(prizes.GetValueOrDefault("10 Zeni"), 55, 95);
+        Assert.InRange(prizes.GetValueOrDefault("5 Diamond"), 15, 45);
+        Assert.InRange(prizes.GetValueOrDefault("20 Zeni"), 10, 35);
+        Assert.True(prizes.GetValueOrDefault("100 Zeni") < 10);
     }
 }
