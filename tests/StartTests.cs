@@ -17,9 +17,10 @@ public class StartTests
         var first = new GameRun();
         string screen = first.Do("tap OnDailyLoginReward");
         Assert.Contains("zeni 15", screen);
-        first.Do("quit");
+        first.Do("tap OnOK", "tap OnShop", "click BTN_UNLOCK 4", "tap OnYes", "quit");
 
         var second = new GameRun(first.SaveDir);
-        Assert.Contains("zeni 15  diamond 40", second.Host.Screen());
+        Assert.Contains("zeni 15  diamond 10", second.Host.Screen());
+        Assert.True(second.Data.IsUnlockCharacter("PERFECT_CELL"));
     }
 }
