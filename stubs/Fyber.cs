@@ -1,9 +1,8 @@
 // Stand-in for the Fyber ads SDK (FyberPlugin): no ad network is reached. A request answers on the
-// next frame (Engine.FrameUpdate) with a blank ad of its format; a started ad, on the next frame, is
+// next frame (Engine.Later) with a blank ad of its format; a started ad, on the next frame, is
 // shown and closed as watched to the end; the virtual currency server cannot be reached, so its request answers with
 // an error. Written for this project from the game's calls.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace FyberPlugin
@@ -55,7 +54,7 @@ namespace FyberPlugin
         // On the next frame the blank ad is shown and closed after being watched to the end.
         public void Start()
         {
-            FyberCallback.Later(() =>
+            Engine.Later(() =>
             {
                 FyberCallback.RaiseAdStarted(this);
                 FyberCallback.RaiseAdFinished(new AdResult { Status = AdStatus.OK, AdFormat = AdFormat, Message = "CLOSE_FINISHED" });
@@ -77,33 +76,7 @@ namespace FyberPlugin
         public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
 #pragma warning restore CS0067
 
-        private static readonly List<Action> pending = new List<Action>();
-        private static int lastFrame;
 
-        internal static void Later(Action answer)
-        {
-            // Frames counted back from a higher one mean the engine was reset: older answers are dropped.
-            if (Time.frameCount < lastFrame)
-            {
-                pending.Clear();
-            }
-            lastFrame = Time.frameCount;
-            pending.Add(answer);
-            // The engine's Reset clears its hooks; hooking again here keeps exactly one subscription.
-            Engine.FrameUpdate -= Answer;
-            Engine.FrameUpdate += Answer;
-        }
-
-        private static void Answer()
-        {
-            lastFrame = Time.frameCount;
-            Action[] due = pending.ToArray();
-            pending.Clear();
-            foreach (Action answer in due)
-            {
-                answer();
-            }
-        }
 
         internal static void RaiseAdAvailable(Ad ad)
         {
@@ -167,7 +140,7 @@ namespace FyberPlugin
         public void Request()
         {
             AdFormat format = Format;
-            FyberCallback.Later(() => FyberCallback.RaiseAdAvailable(new Ad { AdFormat = format }));
+            Engine.Later(() => FyberCallback.RaiseAdAvailable(new Ad { AdFormat = format }));
         }
     }
 
@@ -226,7 +199,7 @@ namespace FyberPlugin
         // The currency server cannot be reached: the answer is an error.
         public void Request()
         {
-            FyberCallback.Later(() => FyberCallback.RaiseVirtualCurrencyError(new VirtualCurrencyErrorResponse()));
+            Engine.Later(() => FyberCallback.RaiseVirtualCurrencyError(new VirtualCurrencyErrorResponse()));
         }
     }
 }

@@ -2,7 +2,7 @@
 // Billing is supported, the inventory holds the purchases not yet consumed (none unless one was
 // paid), and a purchase answers unpaid (purchaseFailedEvent) unless a test called
 // OpenIAB.PayNextPurchase(), which makes only the next purchase succeed. Answers come on the next
-// frame (Engine.FrameUpdate). Written for this project from the game's calls.
+// frame (Engine.Later). Written for this project from the game's calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,8 +60,6 @@ namespace OnePF
     public static class OpenIAB
     {
         private static readonly List<Purchase> owned = new List<Purchase>();
-        private static readonly List<Action> pending = new List<Action>();
-        private static int lastFrame;
         private static bool payNext;
 
         // Stand-in only: the next purchase (and only that one) is paid.
@@ -77,26 +75,26 @@ namespace OnePF
 
         public static void init(Options options)
         {
-            Later(OpenIABEventManager.RaiseBillingSupported);
+            Engine.Later(OpenIABEventManager.RaiseBillingSupported);
         }
 
         public static void queryInventory(string[] skus)
         {
             List<Purchase> found = owned.FindAll(p => Array.IndexOf(skus, p.Sku) >= 0);
-            Later(() => OpenIABEventManager.RaiseQueryInventorySucceeded(new Inventory(found)));
+            Engine.Later(() => OpenIABEventManager.RaiseQueryInventorySucceeded(new Inventory(found)));
         }
 
         public static void purchaseProduct(string sku, string developerPayload)
         {
             if (!payNext)
             {
-                Later(() => OpenIABEventManager.RaisePurchaseFailed(1, "Purchase not paid"));
+                Engine.Later(() => OpenIABEventManager.RaisePurchaseFailed(1, "Purchase not paid"));
                 return;
             }
             payNext = false;
             Purchase purchase = new Purchase { Sku = sku, DeveloperPayload = developerPayload };
             owned.Add(purchase);
-            Later(() => OpenIABEventManager.RaisePurchaseSucceeded(purchase));
+            Engine.Later(() => OpenIABEventManager.RaisePurchaseSucceeded(purchase));
         }
 
         // Consuming always succeeds: the purchase leaves the inventory.
@@ -105,30 +103,6 @@ namespace OnePF
             owned.RemoveAll(p => p.Sku == purchase.Sku);
         }
 
-        private static void Later(Action answer)
-        {
-            // Frames counted back from a higher one mean the engine was reset: older answers are dropped.
-            if (Time.frameCount < lastFrame)
-            {
-                pending.Clear();
-            }
-            lastFrame = Time.frameCount;
-            pending.Add(answer);
-            // The engine's Reset clears its hooks; hooking again here keeps exactly one subscription.
-            Engine.FrameUpdate -= Answer;
-            Engine.FrameUpdate += Answer;
-        }
-
-        private static void Answer()
-        {
-            lastFrame = Time.frameCount;
-            Action[] due = pending.ToArray();
-            pending.Clear();
-            foreach (Action answer in due)
-            {
-                answer();
-            }
-        }
     }
 }
 

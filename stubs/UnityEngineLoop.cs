@@ -26,6 +26,17 @@ namespace UnityEngine
         /// <summary>Raised each Step after the coroutines and before LateUpdate.</summary>
         public static event Action FrameUpdate;
 
+        private static readonly List<Action> answers = new List<Action>();
+
+        /// <summary>
+        /// For the plug-in stand-ins that answer a call later: runs the action at the next
+        /// FrameUpdate point, after the FrameUpdate handlers. Reset drops the ones not run yet.
+        /// </summary>
+        public static void Later(Action answer)
+        {
+            answers.Add(answer);
+        }
+
         /// <summary>Set by Application.Quit.</summary>
         public static bool quitRequested;
 
@@ -50,6 +61,7 @@ namespace UnityEngine
             coroutines.Clear();
             destroyQueue.Clear();
             FrameUpdate = null;
+            answers.Clear();
             quitRequested = false;
             log.Clear();
             phase = 0;
@@ -90,6 +102,9 @@ namespace UnityEngine
                 Broadcast("Update");
                 RunCoroutines(false);
                 if (FrameUpdate != null) Raise(FrameUpdate);
+                Action[] due = answers.ToArray();
+                answers.Clear();
+                foreach (Action answer in due) Raise(answer);
                 Broadcast("LateUpdate");
                 phase = 2;
                 RunCoroutines(true);
