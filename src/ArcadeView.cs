@@ -147,6 +147,7 @@ public class ArcadeView : View
     {
         SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
         // Entering always starts on stage 0 and shows that stage's name.
+        currentStage = 0;
         SingletonMono<GameManager>.I.map = 0;
         stageName.text = ConfigDataManager.configBattleMap.records[0].name;
         // Restores the last fighter chosen. The saved index must be valid for both the records and

@@ -51,8 +51,8 @@ public class SelectModeView : View
         // them from GameManager.
         SingletonMono<GameManager>.I.gameMode = selectedMode;
         SingletonMono<GameManager>.I.gameDifficult = selectedDifficult;
-        // VERSUS and SURVIVAL open ArcadeView, and every other mode opens VersusView.
-        if (selectedMode == GameMode.VERSUS || selectedMode == GameMode.SURVIVAL) {
+        // SINGLE and SURVIVAL open ArcadeView, and every other mode opens VersusView.
+        if (selectedMode == GameMode.SINGLE || selectedMode == GameMode.SURVIVAL) {
             SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate {
                 ViewManager.SwitchView(ViewIndex.ArcadeView);
             });

@@ -9,7 +9,7 @@ public class BattleTests
     public void BattleFromTheMenusIsFoughtWithKeysUntilOneSideFalls()
     {
         var run = new GameRun();
-        run.Do("tap OnStartGame", "tap OnGo", "tap OnFight");
+        run.Do("tap OnStartGame", "tap OnGo", "tap OnP1ChooseDone", "click BTN_CHOOSE 0", "tap OnP2ChooseDone");
         Assert.Contains("[view PrepareFightView]", run.Do("tap OnNext"));
         Assert.True(Until(run, 4f, () => run.Host.Screen().Contains("TXT: READY")));
         Assert.Contains("NPC_VEGETA: HP 600 KI 50", run.Host.Screen());
@@ -217,7 +217,7 @@ public class BattleTests
     static GameRun Fight()
     {
         var run = new GameRun();
-        run.Do("tap OnStartGame", "tap OnGo", "tap OnFight", "tap OnNext");
+        run.Do("tap OnStartGame", "tap OnGo", "tap OnP1ChooseDone", "click BTN_CHOOSE 0", "tap OnP2ChooseDone", "tap OnNext");
         Assert.True(Until(run, 8f, () => P != null && P.currentState == P.idleState));
         return run;
     }

@@ -9,10 +9,10 @@ public class MatchTests
     static void EnterFight(GameRun run, int mode, params string[] boosters)
     {
         run.Do("tap OnStartGame", "tap OnSelectMode " + mode, "tap OnGo");
-        if (mode == (int)GameMode.VERSUS || mode == (int)GameMode.SURVIVAL)
+        if (mode == (int)GameMode.SINGLE || mode == (int)GameMode.SURVIVAL)
             run.Do("tap OnFight");
         else
-            run.Do("tap OnP1ChooseDone", "tap OnP2ChooseDone");
+            run.Do("tap OnP1ChooseDone", "click BTN_CHOOSE 0", "tap OnP2ChooseDone");
         if (mode != (int)GameMode.TRANING)
         {
             run.Do(boosters);
@@ -38,37 +38,46 @@ public class MatchTests
         screen = run.Do("tap OnSelectMode 0", "tap OnDifficultChange");
         Assert.Contains("LBL_DIFFICULT: DIFFICULTY: MEDIUM", screen);
         Assert.Contains("LBL_REWARD: x 200", screen);
-        Assert.Contains("[view VersusView]", run.Do("tap OnGo"));
+        Assert.Contains("[view ArcadeView]", run.Do("tap OnGo"));
         run.Do("quit");
 
         var again = new GameRun(run.SaveDir);
         Assert.Contains("LBL_DIFFICULT: DIFFICULTY: MEDIUM", again.Do("tap OnStartGame"));
-        Assert.Contains("[view ArcadeView]", again.Do("tap OnGo"));
+        Assert.Contains("[view VersusView]", again.Do("tap OnGo"));
     }
 
     [Fact]
     public void PicksTakeUnlockedFightersLockedOnesSendToTheShopAndStagesCycle()
     {
         var run = new GameRun();
-        string screen = run.Do("tap OnStartGame", "tap OnSelectMode 0", "tap OnGo", "click BTN_CHOOSE 1");
-        Assert.Equal(1, GameManager.I.player);
+        string screen = run.Do("tap OnStartGame", "tap OnSelectMode 0", "tap OnGo");
         Assert.Contains("stageName: DESERT", screen);
         Assert.Contains("stageName: CITY", run.Do("tap OnChangeStage"));
         Assert.Contains("stageName: DESERT", run.Do("tap OnChangeStage", "tap OnChangeStage"));
-        screen = run.Do("tap OnP1ChooseDone", "click BTN_CHOOSE 3");
+        // Each visit starts on the first stage.
+        run.Do("tap OnChangeStage", "tap OnBack");
+        Assert.Contains("stageName: DESERT", run.Do("tap OnGo"));
+        Assert.Contains("stageName: CITY", run.Do("tap OnChangeStage"));
+        run.Do("click BTN_CHOOSE 1", "tap OnFight");
+        Assert.Equal(1, GameManager.I.player);
+        screen = run.Do("tap OnBack", "click BTN_CHOOSE 4");
         Assert.Contains("This warrior hasn't unlocked!!", screen);
         Assert.Contains("[view ShopView]", run.Do("click optionButton"));
-        screen = run.Do("tap OnBack", "tap OnStartGame", "tap OnSelectMode 1", "tap OnGo", "click BTN_CHOOSE 4");
+
+        // In VERSUS the enemy picked as P2 is the one fought.
+        screen = run.Do("tap OnBack", "tap OnStartGame", "tap OnSelectMode 1", "tap OnGo", "click BTN_CHOOSE 0", "tap OnP1ChooseDone", "click BTN_CHOOSE 3");
         Assert.Contains("This warrior hasn't unlocked!!", screen);
-        run.Do("tap OnBack", "click BTN_CHOOSE 1", "tap OnFight");
-        Assert.Equal(1, GameManager.I.player);
+        run.Do("tap OnBack", "click BTN_CHOOSE 1", "tap OnP2ChooseDone", "tap OnNext");
+        run.Host.Wait(9f);
+        Assert.Equal(0, GameManager.I.player);
+        Assert.Equal("NPC_ANDROID_18", Npc.name);
     }
 
     [Fact]
     public void BoostersUseStockOrRefillByAdAndApplyInTheFight()
     {
         var run = new GameRun();
-        string screen = run.Do("tap OnStartGame", "tap OnGo", "tap OnFight", "tap AdsBoost 1");
+        string screen = run.Do("tap OnStartGame", "tap OnGo", "tap OnP1ChooseDone", "click BTN_CHOOSE 0", "tap OnP2ChooseDone", "tap AdsBoost 1");
         Assert.Contains("Watch ads to boost 50% HP for 3 matchs!!", screen);
         Assert.Contains("Ads not available! Please come back later!", run.Do("click optionButton"));
         run.Do("tap OnBack");
