@@ -22,19 +22,31 @@ public class InputManager
     {
         moveX = Axis(KeyCode.RightArrow, KeyCode.D) - Axis(KeyCode.LeftArrow, KeyCode.A);
         moveY = Axis(KeyCode.UpArrow, KeyCode.W) - Axis(KeyCode.DownArrow, KeyCode.S);
-        blockHold = Input.GetKey(KeyCode.I);
-        charge = Input.GetKey(KeyCode.U);
-        ki = Input.GetKeyDown(KeyCode.K);
-        attack = Input.GetKeyDown(KeyCode.J);
-        teleport = Input.GetKeyDown(KeyCode.L);
-        counter = Input.GetKeyDown(KeyCode.H);
-        superAtk = Input.GetKeyDown(KeyCode.N);
-        ultimate = Input.GetKeyDown(KeyCode.O);
-        push = Input.GetKeyDown(KeyCode.P);
+        blockHold = Held(KeyCode.I);
+        charge = Held(KeyCode.U);
+        ki = Pressed(KeyCode.K);
+        attack = Pressed(KeyCode.J);
+        teleport = Pressed(KeyCode.L);
+        counter = Pressed(KeyCode.H);
+        superAtk = Pressed(KeyCode.N);
+        ultimate = Pressed(KeyCode.O);
+        push = Pressed(KeyCode.P);
     }
 
     float Axis(KeyCode key, KeyCode altKey)
     {
-        return Input.GetKey(key) || Input.GetKey(altKey) ? 1f : 0f;
+        return Held(key) || Held(altKey) ? 1f : 0f;
+    }
+
+    // While the game is paused (time scale 0) the pause view covers the fight's controls, so no key
+    // is read.
+    bool Held(KeyCode key)
+    {
+        return Time.timeScale > 0f && Input.GetKey(key);
+    }
+
+    bool Pressed(KeyCode key)
+    {
+        return Time.timeScale > 0f && Input.GetKeyDown(key);
     }
 }

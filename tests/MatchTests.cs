@@ -198,8 +198,10 @@ public class MatchTests
         Assert.Contains("[view PauseView]", screen);
         Assert.Equal(0f, Time.timeScale);
         Vector3 npcAt = Npc.transform.position;
-        run.Host.Wait(2f);
+        BasicState playerState = Player.currentState;
+        run.Do("press J");
         Assert.Equal(npcAt, Npc.transform.position);
+        Assert.Same(playerState, Player.currentState);
         Assert.Contains("[view HelpView]", run.Do("tap OnHelp"));
         Assert.Contains("[view PauseView]", run.Do("tap OnClose"));
         run.Do("tap OnResume");
