@@ -50,6 +50,8 @@ public class PlayerUltimateMoveState : BasicState
         _parent.audioHandle.PlaySound(SoundIndex.FINAL_SKILL_CHARGE);
         _parent.ForceFacingEnemy();
         _parent.animator.Play("Skill_Ultimate_1");
+        // The charge window starts at once, so the alerted AI may answer with a dash attack.
+        _parent.canBeDashAtk = true;
         _parent._oppenent.AlertUltimateMove();
         atkDirection = _parent.GetOpDirection();
         _runStateTime = 0f;

@@ -181,6 +181,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void AiAnswersSomeUltimatesWithADash()
+    {
+        GameRun run = Fight();
+        bool dashed = false;
+        for (int i = 0; i < 40 && !dashed; i++)
+        {
+            Assert.True(Until(run, 10f, () => P.currentState == P.idleState));
+            P.HP = N.HP = 600;
+            P.KI = P.currentPowerData.maxKI;
+            N.KI = 50;
+            N.aiControl.ForceStopTask();
+            N.ChangeState(N.moveState);
+            run.Host.Do("press O");
+            dashed = Until(run, 0.5f, () => N.currentState == N.dashState);
+        }
+        Assert.True(dashed);
+    }
+
+    [Fact]
     public void ZeroHpEndsTheFightWithTheRightWinner()
     {
         GameRun run = Fight();
