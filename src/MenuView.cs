@@ -258,7 +258,7 @@ public class MenuView : View {
     // ANDROID:
     private void Update() {
         #if UNITY_ANDROID
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
             DialogManager.Show(DialogIndex.ExitGameDialog);
         #endif
     }

@@ -141,7 +141,7 @@ public class MenuTests
     public void BackKeyOpensExitDialogThatCancelsOrQuits()
     {
         var run = new GameRun();
-        Assert.Contains("[dialog ExitGameDialog", run.Do("press Escape"));
+        Assert.Contains("[dialog ExitGameDialog", run.Do("hold Escape", "release Escape"));
         Assert.DoesNotContain("[dialog ExitGameDialog", run.Do("tap OnCancel"));
         run.Do("press Escape", "tap OnOK");
         Assert.True(run.Host.Quit);
