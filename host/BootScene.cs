@@ -103,7 +103,11 @@ public static class BootScene
                 break;
             case ShopView shop:
                 shop.shopItem = UIPrefab("ShopItem", typeof(ShopItem), new (string, int)[0]);
-                shop.shopItem.GetComponent<ShopItem>().OBJ_GOTOSTORE.AddComponent<Button>();
+                ShopItem item = shop.shopItem.GetComponent<ShopItem>();
+                item.OBJ_GOTOSTORE.AddComponent<Button>();
+                // The price, its currency icons and the ads text sit on the unlock button.
+                foreach (Component part in new Component[] { item.LBL_PRICE, item.IMG_ZENIE, item.IMG_DIAMOND, item.VIEWADS })
+                    part.transform.parent.SetParent(item.BTN_UNLOCK.transform, false);
                 break;
             case MenuView menu:
                 menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_X2.onClick.AddListener(menu.OBJ_DAILY_TASK_PANEL.DoubleReward);

@@ -65,6 +65,7 @@ public class MenuTests
         screen = run.Do("tap OnYes");
         Assert.Contains("You have unlocked a new warrior!!", screen);
         Assert.Contains("zeni 0  diamond 10", screen);
+        Assert.DoesNotContain("LBL_PRICE: x30" + System.Environment.NewLine, screen);
         Assert.True(run.Data.IsUnlockCharacter("PERFECT_CELL"));
         Assert.Contains("[view IAPShopView]", run.Do("tap OnBack", "click OBJ_GOTOSTORE 0"));
     }
