@@ -319,9 +319,6 @@ namespace UnityEngine
     /// <summary>Plays for the clip's length in unscaled time (for ever when looping), until Stop or Pause.</summary>
     public sealed class AudioSource : Behaviour
     {
-        /// <summary>The clip of the last Play or PlayOneShot of any source, for tests.</summary>
-        public static AudioClip lastPlayed;
-
         private bool playing;
         private bool paused;
         private float startedAt;
@@ -331,7 +328,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
 
         public bool isPlaying
         {
@@ -343,10 +339,8 @@ namespace UnityEngine
             playing = true;
             paused = false;
             startedAt = Time.unscaledTime;
-            lastPlayed = clip;
         }
 
-        public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
         public void Stop() { playing = paused = false; }
         public void Pause()
         {
@@ -388,6 +382,5 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

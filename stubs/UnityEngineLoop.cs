@@ -72,7 +72,6 @@ namespace UnityEngine
             Time.Reset();
             Random.rng = new System.Random(1);
             PlayerPrefs.loadedFrom = null;
-            AudioSource.lastPlayed = null;
         }
 
         /// <summary>One frame: scene loads, Start, Update, coroutines, FrameUpdate, LateUpdate, end-of-frame coroutines, destroys.</summary>
@@ -323,7 +322,6 @@ namespace UnityEngine
             if (wait is Coroutine c) return c.done;
             if (wait is AsyncOperation op) return op.isDone;
             if (wait is WaitUntil wu) return wu.predicate();
-            if (wait is WaitWhile ww) return !ww.predicate();
             return true;
         }
 
@@ -584,12 +582,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
     }
 
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-    }
-
     /// <summary>A scene load in progress (or an already finished operation).</summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -607,14 +599,12 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Reset()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
         }
     }
 
@@ -662,10 +652,10 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
     }
 
-    /// <summary>Keys the host or a test presses; GetKeyDown/GetKeyUp hold during the one Step after the change.</summary>
+    /// <summary>Keys the host or a test presses; GetKeyDown holds during the one Step after the change.</summary>
     public static class Input
     {
-        internal struct KeyState { public bool down; public int changedFrame; public bool pressedThen; public bool releasedThen; }
+        internal struct KeyState { public bool down; public int changedFrame; public bool pressedThen; }
 
         internal static readonly Dictionary<KeyCode, KeyState> keys = new Dictionary<KeyCode, KeyState>();
 
@@ -674,16 +664,15 @@ namespace UnityEngine
             keys.TryGetValue(key, out KeyState s);
             if (s.down == down) return;
             int frame = Time.frameCount + 1;
-            if (s.changedFrame != frame) s.pressedThen = s.releasedThen = false;
+            if (s.changedFrame != frame) s.pressedThen = false;
             s.changedFrame = frame;
             s.down = down;
-            if (down) s.pressedThen = true; else s.releasedThen = true;
+            if (down) s.pressedThen = true;
             keys[key] = s;
         }
 
         public static bool GetKey(KeyCode key) { return keys.TryGetValue(key, out KeyState s) && s.down; }
         public static bool GetKeyDown(KeyCode key) { return keys.TryGetValue(key, out KeyState s) && s.changedFrame == Time.frameCount && s.pressedThen; }
-        public static bool GetKeyUp(KeyCode key) { return keys.TryGetValue(key, out KeyState s) && s.changedFrame == Time.frameCount && s.releasedThen; }
     }
 
     /// <summary>Each line goes to Engine.log and to standard error (standard output is the host's screen).</summary>
@@ -692,7 +681,6 @@ namespace UnityEngine
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -742,8 +730,6 @@ namespace UnityEngine.SceneManagement
         {
             builders[buildIndex] = new KeyValuePair<string, Action>(name, build);
         }
-
-        public static Scene GetActiveScene() { return Engine.activeScene; }
 
         public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
 

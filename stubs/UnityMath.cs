@@ -193,25 +193,6 @@ namespace UnityEngine
             return AngleAxis((float)Math.Acos(d) * Mathf.Rad2Deg, axis);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b);
-            if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-            float wa, wb;
-            if (d > 0.9995f) { wa = 1f - t; wb = t; }
-            else
-            {
-                float th = (float)Math.Acos(d);
-                float s = (float)Math.Sin(th);
-                wa = (float)Math.Sin((1f - t) * th) / s;
-                wb = (float)Math.Sin(t * th) / s;
-            }
-            Quaternion r = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-            float n = (float)Math.Sqrt(Dot(r, r));
-            return new Quaternion(r.x / n, r.y / n, r.z / n, r.w / n);
-        }
-
         public Vector3 eulerAngles
         {
             get

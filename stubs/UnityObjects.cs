@@ -280,8 +280,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb && !IsNull(go) && !go.IsAsset) mb.SyncState(go.activeInHierarchy);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
     }
 
     /// <summary>
@@ -337,7 +335,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     /// <summary>A data asset. Resources.Load fills one from a JSON file whose "m_Script" names its type.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
     }
 
     public sealed class BoxCollider2D : Collider2D
