@@ -1,7 +1,8 @@
 // Stand-in for the Fyber ads SDK (FyberPlugin): no ad network is reached. A request answers on the
 // next frame (Engine.Later) with a blank ad of its format; a started ad, on the next frame, is
-// shown and closed as watched to the end; the virtual currency server cannot be reached, so its request answers with
-// an error. Written for this project from the game's calls.
+// shown and closed as watched to the end, unless a test called Ad.SkipNextVideo(), which makes only
+// the next rewarded video close before its end; the virtual currency server cannot be reached, so
+// its request answers with an error. Written for this project from the game's calls.
 using System;
 using UnityEngine;
 
@@ -51,13 +52,23 @@ namespace FyberPlugin
     {
         public AdFormat AdFormat { get; internal set; }
 
+        private static bool skipNext;
+
+        // Stand-in only: the next rewarded video (and only that one) is closed before its end.
+        public static void SkipNextVideo()
+        {
+            skipNext = true;
+        }
+
         // On the next frame the blank ad is shown and closed after being watched to the end.
         public void Start()
         {
+            bool skipped = skipNext && AdFormat == AdFormat.REWARDED_VIDEO;
+            skipNext &= !skipped;
             Engine.Later(() =>
             {
                 FyberCallback.RaiseAdStarted(this);
-                FyberCallback.RaiseAdFinished(new AdResult { Status = AdStatus.OK, AdFormat = AdFormat, Message = "CLOSE_FINISHED" });
+                FyberCallback.RaiseAdFinished(new AdResult { Status = AdStatus.OK, AdFormat = AdFormat, Message = skipped ? "CLOSE_ABORTED" : "CLOSE_FINISHED" });
             });
         }
     }
