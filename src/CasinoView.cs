@@ -90,9 +90,10 @@ public class CasinoView : View
 
     void PrepareCasinoRewards()
     {
-        // The table is static, so it is built once and kept across enables. It is only rebuilt
-        // after a fighter is won, when GetCasinoReward clears it.
-        if (casinoRewards != null || ConfigDataManager.configFighter == null) return;
+        // The table is rebuilt on every enable and after a fighter is won, so it never offers a
+        // fighter that is owned by now.
+        if (ConfigDataManager.configFighter == null) return;
+        casinoRewards = null;
 
         var fighterRecords = ConfigDataManager.configFighter.records;
         // Scans from the last record down. The highest-index fighter that has a positive unlock
@@ -295,6 +296,10 @@ public class CasinoView : View
             SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "SpinCasino");
             DoCasinoSpin(SpinType.VideoSpin);
         }
+        else
+        {
+            isSpinning = false;
+        }
 
         UpdateCoinNDiamond();
     }
@@ -312,7 +317,7 @@ public class CasinoView : View
             return;
         }
 
-        // Blocks other spins while the video plays.
+        // Blocks other spins while the video plays; AdsCallback frees them if it was not watched.
         isSpinning = true;
 
         SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "SpinCasino");

@@ -31,7 +31,9 @@ public class CasinoTests
         Assert.Equal(1, run.Data.saveData.totalAdsWatched);
         Assert.True(run.Data.zeni + run.Data.diamond > before);
 
-        run.Do("tap OnBack", "tap AdsSpin");
+        run.Do("tap OnBack");
+        FyberPlugin.Ad.SkipNextVideo();
+        run.Do("tap AdsSpin", "tap AdsSpin");
         run.Host.Wait(7f);
         Assert.Contains("Watch ads to x2 your reward", run.Host.Screen());
         Assert.Equal(2, run.Data.saveData.totalAdsWatched);
@@ -55,7 +57,7 @@ public class CasinoTests
         Assert.DoesNotContain("RewardTexts_0:", screen);
         run.Data.saveData.UnlockNewCharacter("VEGETA_SSJ1");
         run.Data.saveData.UnlockNewCharacter("FRIEZA");
-        screen = run.Do("tap OnBack", "tap GetCasinoReward FIGHTER 1");
+        screen = run.Do("tap OnBack", "tap OnBack", "tap OnCasino");
         Assert.Contains("RewardTexts_2: 100", screen);
         Assert.Contains("RewardTexts_0: 5", screen);
     }
