@@ -42,8 +42,8 @@ public class InGameGUI : SingletonMono<InGameGUI>
 
 	IEnumerator ExcuteReadyFxAsync()
 	{
-		// Only scales the banner; nothing here activates it, so it must already be active, and it
-		// ends hidden.
+		// The banner ends hidden, so each countdown shows it again.
+		readyImg.gameObject.SetActive(true);
 		readyImg.DOScale(1.0f, 0.2f);
 		yield return new WaitForSeconds(1.0f);
 		readyImg.DOScale(0.0f, 0.2f);

@@ -73,7 +73,8 @@ public class InGameManager : SingletonMono<InGameManager>
         for (int i = 0; i < leng; i++)
         {
             string info = string.Format("CharacterInfo/{0}", lvInfos[i]);
-            listLvInfo[i] = Resources.Load(info) as CharacterInfo;
+            // A copy, so the scaling below never reaches the shared asset of a later battle.
+            listLvInfo[i] = Object.Instantiate(Resources.Load(info) as CharacterInfo);
             // On Normal difficulty the player's max HP per level is scaled by 1.2, e.g. 500
             // becomes 600; the int cast drops the fraction.
             if (DataManager.I.saveData.gameDifficult == GameDifficult.Normal)

@@ -132,7 +132,6 @@ public class RewardView : View
 			DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
 			return;
 		}
-		ViewManager.SwitchView(ViewIndex.EmptyView);
 		SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "Reborn");
 		bool flag = SingletonMono<AdsManager>.I.ShowVideo(delegate(AdsManager.AdsVideoEndError status)
 		{
@@ -141,6 +140,7 @@ public class RewardView : View
 				SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "Reborn");
 				SingletonMono<DataManager>.I.ViewRewaredAds();
 				SingletonMono<DataManager>.I.UpdateDailyMission(4, 1);
+				ViewManager.SwitchView(ViewIndex.EmptyView);
 				SingletonMono<InGameManager>.I.Reborn();
 			}
 		});

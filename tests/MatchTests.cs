@@ -129,14 +129,19 @@ public class MatchTests
         run.Do("click BTN_REBORN_DIAMOND");
         Assert.Equal(35, run.Data.diamond);
         Assert.Equal(Player.currentPowerData.maxHP / 2, (int)Player.HP);
-        run.Host.Wait(4f);
+        run.Host.Wait(1f);
+        Assert.Contains("TXT: READY", run.Host.Screen());
+        run.Host.Wait(3f);
         Assert.False(Player.isDead);
 
         run.Data.saveData.diamond = 4;
         Player.HP = 0;
         run.Host.Wait(8f);
         Assert.Contains("Don't have enought diamond!!", run.Do("click BTN_REBORN_DIAMOND"));
-        run.Do("tap OnBack", "click BTN_REBORN");
+        run.Do("tap OnBack");
+        FyberPlugin.Ad.SkipNextVideo();
+        Assert.Contains("LBL_TITLE: DEFEAT", run.Do("click BTN_REBORN"));
+        run.Do("click BTN_REBORN");
         Assert.Equal(1, run.Data.saveData.totalAdsWatched);
         run.Host.Wait(4f);
         Player.HP = 0;
@@ -150,10 +155,13 @@ public class MatchTests
         Assert.NotNull(run.Host.Do("click BTN_REBORN"));
         Assert.NotNull(run.Host.Do("click BTN_REBORN_DIAMOND"));
 
+        // Normal difficulty scales the player's HP in each battle, never the shared level asset.
+        run.Data.saveData.gameDifficult = GameDifficult.Normal;
         run.Do("tap OnReplay");
         run.Host.Wait(2f);
         Assert.Contains("[view PrepareFightView]", run.Host.Screen());
         run.Host.Wait(9f);
+        Assert.Equal((int)(1.2f * Resources.Load<CharacterInfo>("CharacterInfo/VEGETA_0").maxHP), Player.currentPowerData.maxHP);
         Player.HP = 0;
         run.Host.Wait(8f);
         run.Do("click BTN_MAIN_MENU");
