@@ -85,11 +85,16 @@ public class DialogManager : SingletonMono<DialogManager>
 			Resources.UnloadUnusedAssets();
 		}
 
-        // The dialog below becomes current again and animates back in.
+        // The dialog below becomes current again and animates back in; with none left, no dialog
+        // is current.
         if (dialogCurrents.Count > 0)
         {
             this.curDialog = dialogCurrents[dialogCurrents.Count - 1];
             StartCoroutine("ExecuteWalkIn");
+        }
+        else
+        {
+            this.curDialog = null;
         }
 
 		// The callback runs after the previous dialog has walked in again.

@@ -14,7 +14,9 @@ public class MenuTests
         string screen = run.Do("tap OnDailyLoginReward");
         Assert.Contains("zeni 15", screen);
         Assert.Contains("[dialog DailyLoginDialog", screen);
-        screen = run.Do("tap OnOK", "tap OnDailyLoginReward");
+        run.Do("tap OnOK");
+        Assert.Null(DialogManager.CurrentDialog());
+        screen = run.Do("tap OnDailyLoginReward");
         Assert.Contains("zeni 15", screen);
         Assert.DoesNotContain("[dialog DailyLoginDialog", screen);
         Assert.Matches(@"LBL_DAILY_LOGIN_TIME: \d\d:\d\d:\d\d", screen);
