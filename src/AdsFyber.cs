@@ -320,8 +320,7 @@ public class AdsFyber : Singleton<AdsFyber>
     private void OnAdFinished(FyberPlugin.AdResult adResult)
     {
         AdsManager.AdsVideoEndError obj = AdsManager.AdsVideoEndError.UserCancel;
-        // Only an OK status reports anything. Otherwise the stored video callback stays set until
-        // the next PlayRewardVideo replaces it.
+        // Any other status is an error: a waiting video callback is answered with UserCancel.
         if (adResult.Status == FyberPlugin.AdStatus.OK)
         {
             switch (adResult.AdFormat)
@@ -349,6 +348,11 @@ public class AdsFyber : Singleton<AdsFyber>
                     this.RequestRewardVideo();
                     break;
             }
+        }
+        else if (this.videoEndCallback != null)
+        {
+            this.videoEndCallback(obj);
+            this.videoEndCallback = null;
         }
     }
 

@@ -53,6 +53,14 @@ public partial class FyberAds
                 return;
             }
         }
+
+        // A video closed before its end, or ended with an error, answers its caller as a cancel.
+        if (videoCompleteCallback != null)
+        {
+            videoCompleteCallback(errorInfo);
+            videoCompleteCallback = null;
+            RequestVideo();
+        }
     }
 
     private void RequestVirtualCurrency()
