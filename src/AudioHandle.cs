@@ -125,7 +125,10 @@ public class AudioHandle : MonoBehaviour
 		int num = this.sounds.Length;
 		for (int i = 0; i < num; i++)
 		{
-			this.sounds[i].Pause();
+			if (this.sounds[i].soundData.soundIndex == _index)
+			{
+				this.sounds[i].Pause();
+			}
 		}
 	}
 	public void ResumeSound(SoundIndex _index)
@@ -137,7 +140,10 @@ public class AudioHandle : MonoBehaviour
 		int num = this.sounds.Length;
 		for (int i = 0; i < num; i++)
 		{
-			this.sounds[i].Resume();
+			if (this.sounds[i].soundData.soundIndex == _index)
+			{
+				this.sounds[i].Resume();
+			}
 		}
 	}
 

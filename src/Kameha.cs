@@ -111,6 +111,8 @@ public class Kameha : BaseSkill {
 
                             SuperSkillReloadParam param = new SuperSkillReloadParam( true , false , false );
                             owner.currentState.ReloadState(param);
+                            // The finisher lands once, on the first hitbox it meets.
+                            break;
                         }
                     }
                 }

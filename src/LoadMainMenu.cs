@@ -12,7 +12,7 @@ public partial class LoadMainMenu : MonoBehaviour
 
     IEnumerator ShowBackgroundAfterDelay()
     {
-        yield return new WaitForSeconds(800f);
+        yield return new WaitForSeconds(0.8f);
         SingletonMono<GlobalGUI>.I.loadMainMenu.ShowBackground(SceneIndex.MainScene);
     }
 }

@@ -155,10 +155,10 @@ public class PlayerControl : BaseCharacter
         MaxHP = (int)(currentPowerData.maxHP * (!SingletonMono<GameManager>.I.BoostHp ? 1 : 1.5f));
         HP = MaxHP;
         // In survival mode, a positive HP carried from earlier fights replaces full health. With
-        // BoostHp it is doubled, so 200 becomes 400.
+        // BoostHp it is scaled by 1.5 like max HP, so 200 becomes 300.
         if(SingletonMono<GameManager>.I.gameMode == GameMode.SURVIVAL && SingletonMono<GameManager>.I.currentHP > 0)
         {
-            HP = SingletonMono<GameManager>.I.currentHP * (!SingletonMono<GameManager>.I.BoostHp ? 1 : 2);
+            HP = (int)(SingletonMono<GameManager>.I.currentHP * (!SingletonMono<GameManager>.I.BoostHp ? 1 : 1.5f));
         }
         ComboCount = currentPowerData.def;
         LoadData();

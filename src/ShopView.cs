@@ -45,6 +45,7 @@ public class ShopView : View {
 			// or idle_3_1.
 			item.IMG_FIGHTER.AnimationState.SetAnimation(0, "idle_" + UnityEngine.Random.Range(1, 4) + "_1", true);
 			item.fighterIndex = fighterIndex;
+			shopItemList.Add(item);
             if (!SingletonMono<DataManager>.I.IsUnlockCharacter(fighterDataList[i].name))
             {
 				// A negative price sends the player to the store while the time since
@@ -112,7 +113,6 @@ public class ShopView : View {
             else {
                 item.SetUnlocked(true);
             }
-			shopItemList.Add(item);
 		}
 
 	}

@@ -78,7 +78,7 @@ public class ViewManager : SingletonMono<ViewManager>
 		this.pendingParams = viewParams;
 		this.switchCallback = switchAction;
 		// Switching to the top of the history counts as going back and pops it; any other target
-		// pushes the view being left.
+		// pushes the view being left, unless a switch still walking it out pushed it already.
 		if (ViewManager.stackView.Count > 0)
 		{
 			int index = ViewManager.stackView.Count - 1;
@@ -87,7 +87,7 @@ public class ViewManager : SingletonMono<ViewManager>
 			{
 				ViewManager.stackView.RemoveAt(index);
 			}
-			else if (this.currentView != null)
+			else if (this.currentView != null && viewIndex != this.currentView.viewID)
 			{
 				ViewManager.stackView.Add(this.currentView.viewID);
 			}
