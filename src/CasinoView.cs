@@ -398,9 +398,8 @@ public class CasinoView : View
             SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.ZENIE, 0, ConfigDataManager.configFighter.records[unlockFighterOnDiamondIndex].name);
             messageDialogParams.msg = string.Format("Congratulations! You unlock {0}!!", ConfigDataManager.configFighter.records[unlockFighterOnDiamondIndex].name);
             unlockFighterOnDiamondIndex = -1;
-            // Clearing the static table forces PrepareCasinoRewards to choose the next locked
-            // fighter, or the fallback table. Setup then repaints the wheel slots.
-            casinoRewards = null;
+            // PrepareCasinoRewards chooses the next locked fighter, or the fallback table. Setup
+            // then repaints the wheel slots.
             PrepareCasinoRewards();
             Setup(null);
         }

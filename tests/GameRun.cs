@@ -42,7 +42,6 @@ public class GameRun
     static void FreshLaunch()
     {
         const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        typeof(CasinoView).GetField("casinoRewards", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         var fresh = new AdsFyber();
         foreach (FieldInfo field in typeof(AdsFyber).GetFields(all))
         {
